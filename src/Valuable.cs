@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Valuable : MonoBehaviour
+{
+    public float Value;
+}
