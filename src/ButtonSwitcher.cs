@@ -35,8 +35,8 @@ public class ButtonSwitcher : MonoBehaviour
             ButtonToEnable.GetComponent<RectTransform>().Pulse(Vector3.one, 2, 0.25f);
 
             ButtonToDisable.GetComponent<Image>().raycastTarget = false;
-            ButtonToDisable.GetComponent<Image>().FadeOut(0.25f);
             ButtonToDisable.GetComponent<Image>().StopAllCoroutines();
+            ButtonToDisable.GetComponent<Image>().FadeOut(0.25f);
 
             
             this.DelayedCall(() => ButtonToDisable.SetActive(false), 0.5f);

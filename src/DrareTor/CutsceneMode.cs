@@ -1,0 +1,8 @@
+namespace DrareTor
+{
+    public enum CutsceneMode
+    {
+        Disable,
+        Dialog
+    }
+}

@@ -1,0 +1,5 @@
+namespace PerformanceTests
+{
+    // The code a performance test times.
+    public delegate void TestCode();
+}
