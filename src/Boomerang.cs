@@ -36,8 +36,9 @@ public class Boomerang : DrareTor.AttackCollider, OriginReferenceInstantiator
     public LayerMask collisionLayer = 1 << 9;
     public float DistanceFromCameraToDistroy = 30;
     // Start is called before the first frame update
-    void Start()
+    public override void Start()
     {
+        base.Start();
         rb.gravityScale = 0;
         rb = GetComponent<Rigidbody2D>();
 
@@ -83,9 +84,6 @@ public class Boomerang : DrareTor.AttackCollider, OriginReferenceInstantiator
         }
         Destroy(gameObject);
 
-    }
-    public void OnTriggerStay2D(Collider2D col)
-    {
     }
     public void SetOriginReference(Transform _origin)
     {

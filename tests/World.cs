@@ -16,6 +16,9 @@ public abstract class World : IDisposable
     protected World()
     {
         Engine.Reset();
+        CallablePanel.ClearRegisters();
+        Input.Autoconfigure();
+        GoldCounter.Value = GoldCounter.startValue = 0;
     }
 
     public void Dispose()

@@ -45,7 +45,7 @@ namespace DrareTor
                 Character = transform.parent.GetComponent<CharacterBase>();
             }
             CurrentCollidersReceivingDamage = new Dictionary<Transform, float>();
-            critical._OriginalDamageValue = DamageValue + AddDamage;
+            critical._OriginalDamageValue = DamageValue;
             critical._OriginalDragForce = DragForce;
             critical._OriginalAdditionalStun = additionalStun;
         }

@@ -45,7 +45,7 @@ namespace TalnoVia
 
                 return Instance;
             }
-            set { }
+            set { Instance = value; }
         }
 
         public static List<BuyItem> AllItemProductsScript;
@@ -93,7 +93,7 @@ namespace TalnoVia
             {
                 foreach (BuyItem i in AllItemProductsScript)
                 {
-                    if (p.hasReceipt && i.ProductType == ProductType.NonConsumable)
+                    if (p.hasReceipt && i.ProductType == ProductType.NonConsumable && i.productID == p.definition.id)
                     {
                         PlayerPrefs.SetInt(i.registerName, i.Duration); continue;
                     }
