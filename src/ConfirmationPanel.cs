@@ -39,8 +39,6 @@ public class ConfirmationPanel : CallablePanel
     void Start()
     {
         Instance = this;
-        YesCallBack = null;
-        NoCallBack = null;
     }
 
 
