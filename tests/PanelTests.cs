@@ -197,11 +197,15 @@ public class PanelTests : World
     public void ScorePanelShowsResultsAndSaves()
     {
         ScorePanel s = null;
+        CharacterController2D pl = null;
         PlayerPrefs.SetInt("LevelChests", 2);
         PlayerPrefs.SetInt("LevelPuppies", 3);
         Scene(() =>
         {
-            var g = Level().gameObject;
+            var g = (pl = Level()).gameObject;
+            var c = Go("C", 3).AddComponent<Coin>();
+            Box(c.gameObject, 1, 1, true);
+            c.Registrar = "C1";
             g.AddComponent<GoldCounter>();
             g.AddComponent<ChestCounter>();
             g.AddComponent<PuppyCounter>();
@@ -212,6 +216,8 @@ public class PanelTests : World
         });
         SceneManager.Register("LevelSelector", () => { });
         Engine.Run(2);
+        pl.transform.position = new Vector3(3, 0);
+        Engine.Run(0.1f);
         GoldCounter.Value = 7;
         int done = 0;
         s.OnLevelCompleted += () => done++;
@@ -226,6 +232,7 @@ public class PanelTests : World
         Assert.True(PlayerPrefs.HasKey("LevelRecord"));
         Assert.Equal(1, PlayerPrefs.GetInt("Level"));
         Assert.Equal(1, done);
+        Assert.Equal(1, PlayerPrefs.GetInt("C1"));
         s.Exit();
         Engine.Run(1);
         Assert.Equal("LevelSelector", SceneManager.GetActiveScene().name);

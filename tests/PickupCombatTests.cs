@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Cinemachine;
 using DrareTor;
 using UnityEngine;
@@ -41,18 +40,15 @@ public class PickupCombatTests : World
     }
     // Job 7: Item (and Coin).
     [Fact]
-    public void CoinIsCollectedAndRegistered()
+    public void CoinIsCollected()
     {
         CharacterController2D p = null;
         Coin c = null;
-        ScorePanel s = null;
         Scene(() =>
         {
             p = Player(-5);
             c = Coin(5, 2);
-            c.Registrar = "Coin1";
             c.CollectionEffect = Fx();
-            s = Go("Score").AddComponent<ScorePanel>();
         });
         Engine.Run(0.6f);
         p.transform.position = new Vector3(2, 0);
@@ -61,8 +57,6 @@ public class PickupCombatTests : World
         Assert.Equal(5, GoldCounter.Value);
         Assert.Equal("ding", AudioSource.Played.Single().clip.name);
         Assert.Equal(2, FxAt().x);
-        ((System.Delegate)typeof(ScorePanel).GetField("OnLevelCompleted", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s)).DynamicInvoke();
-        Assert.Equal(1, PlayerPrefs.GetInt("Coin1"));
     }
     // Job 7: an item touched before it is collectible stays.
     [Fact]
