@@ -25,17 +25,12 @@ public static class LayerMaskExtensions
 
 public static class ComponentExtensions
 {
-    // The behaviour that runs the component's animations: itself when it is one, else one of its
-    // object (a runner is added when the object has none).
-    internal static MonoBehaviour Runner(this Component component)
-    {
-        return component as MonoBehaviour ?? component.GetComponent<MonoBehaviour>() ?? component.gameObject.AddComponent<CoroutineRunner>();
-    }
-
-    // Calls step with the progress, 0 to 1, over duration seconds of real time.
+    // Calls step with the progress, 0 to 1, over duration seconds of real time, on the component
+    // itself when it is a behaviour, else on one of its object (a runner is added when it has none).
     internal static Coroutine Tween(this Component component, float duration, Action<float> step)
     {
-        return component.Runner().StartCoroutine(TweenCo(duration, step));
+        MonoBehaviour runner = component as MonoBehaviour ?? component.GetComponent<MonoBehaviour>() ?? component.gameObject.AddComponent<CoroutineRunner>();
+        return runner.StartCoroutine(TweenCo(duration, step));
     }
 
     static IEnumerator TweenCo(float duration, Action<float> step)
@@ -174,13 +169,7 @@ public static class BoundsExtensions
     {
         float x0 = flipX ? -bounds.min.x : bounds.min.x;
         float x1 = flipX ? -bounds.max.x : bounds.max.x;
-        Vector3 a = offset + new Vector3(x0, bounds.min.y, 0);
-        Vector3 b = offset + new Vector3(x1, bounds.min.y, 0);
-        Vector3 c = offset + new Vector3(x1, bounds.max.y, 0);
-        Vector3 d = offset + new Vector3(x0, bounds.max.y, 0);
-        Debug.DrawLine(a, b, color);
-        Debug.DrawLine(b, c, color);
-        Debug.DrawLine(c, d, color);
-        Debug.DrawLine(d, a, color);
+        Vector3 a = new Vector3(x0, bounds.min.y);
+        DebugDrawUtility.DrawLines(offset, new[] { a, new Vector3(x1, bounds.min.y), new Vector3(x1, bounds.max.y), new Vector3(x0, bounds.max.y), a }, color, 0);
     }
 }

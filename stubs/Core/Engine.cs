@@ -314,17 +314,22 @@ namespace UnityEngine
             }
         }
 
+        internal static void SendDisable(Component c)
+        {
+            if (c.enableSent)
+            {
+                c.enableSent = false;
+                Send(c, "OnDisable");
+            }
+        }
+
         // OnDisable to the enabled components of a tree that just went inactive; its coroutines stop.
         static void Disable(GameObject go)
         {
             foreach (Component c in go.components.ToArray())
             {
                 (c as MonoBehaviour)?.StopAllCoroutines();
-                if (c.enableSent)
-                {
-                    c.enableSent = false;
-                    Send(c, "OnDisable");
-                }
+                SendDisable(c);
             }
             foreach (Transform child in go.transform.children.ToArray())
             {
@@ -337,7 +342,7 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object obj)
         {
-            if (!obj)
+            if (!obj || obj is Transform)
             {
                 return;
             }
@@ -350,37 +355,34 @@ namespace UnityEngine
                 DestroyTree(go);
                 go.transform.parentTransform?.children.Remove(go.transform);
             }
-            else if (obj is Component c && !(obj is Transform))
+            else if (obj is Component c)
             {
-                (c as MonoBehaviour)?.StopAllCoroutines();
-                if (c.enableSent)
-                {
-                    c.enableSent = false;
-                    Send(c, "OnDisable");
-                }
-                if (c.awoken)
-                {
-                    Send(c, "OnDestroy");
-                }
-                c.destroyed = true;
+                SendDisable(c);
+                Release(c);
                 c.owner.components.Remove(c);
             }
-            else if (!(obj is Transform))
+            else
             {
                 obj.destroyed = true;
             }
+        }
+
+        // OnDestroy (if it woke); its coroutines stop.
+        static void Release(Component c)
+        {
+            (c as MonoBehaviour)?.StopAllCoroutines();
+            if (c.awoken)
+            {
+                Send(c, "OnDestroy");
+            }
+            c.destroyed = true;
         }
 
         static void DestroyTree(GameObject go)
         {
             foreach (Component c in go.components.ToArray())
             {
-                (c as MonoBehaviour)?.StopAllCoroutines();
-                if (c.awoken)
-                {
-                    Send(c, "OnDestroy");
-                }
-                c.destroyed = true;
+                Release(c);
             }
             go.destroyed = true;
             objects.Remove(go);
@@ -502,7 +504,7 @@ namespace UnityEngine
                 co.wait = y;
                 co.frame = Time.frameCount;
                 co.tick = y is WaitForFixedUpdate ? fixedTicks : endTicks;
-                co.until = y is WaitForSeconds s ? Time.time + s.seconds : y is WaitForSecondsRealtime r ? Time.realtimeSinceStartup + r.seconds : 0;
+                co.until = y is WaitForSeconds s ? Time.time + s.seconds : y is WaitForSecondsRealtime r ? Time.unscaledTime + r.seconds : 0;
                 if (!(y is Coroutine inner && inner.done))
                 {
                     return;

@@ -164,7 +164,7 @@ namespace UnityEngine
                 }
                 return dict;
             }
-            if (depth < MaxDepth && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
+            if (depth < MaxDepth && IsPlainSerializable(t))
             {
                 object copy = New(t);
                 CopyFields(v, copy, map, depth + 1);
