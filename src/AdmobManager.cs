@@ -146,7 +146,9 @@ public class AdmobManager : MonoBehaviour
         print("ShowRewardedVideo");
         if (rewardBasedVideo.IsLoaded())
         {
-            rewardBasedVideo.OnAdRewarded += OnAdRewarded;
+            EventHandler<Reward> once = null;
+            once = (sender, args) => { rewardBasedVideo.OnAdRewarded -= once; OnAdRewarded(sender, args); };
+            rewardBasedVideo.OnAdRewarded += once;
             rewardBasedVideo.Show();
             return true;
         }
@@ -253,7 +255,7 @@ public class AdmobManager : MonoBehaviour
 
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
-        RequestRewardBasedVideo();
+        this.rewardBasedVideo.LoadAd(new AdRequest.Builder().Build(), AdIDs.rewardedVideoID);
     }
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Copies each public property into a new instance of the runtime type. Array properties get a
+/// Copies each public property and field into a new instance of the runtime type. Arrays get a
 /// fresh array, but the elements and all other values are shared.
 /// </summary>
 public class CloneUtility
@@ -28,6 +28,14 @@ public class CloneUtility
             {
                 properties[i].SetValue(newOne, prop, null);
             }
+        }
+
+        var fields = toClone.GetType().GetFields();
+
+        for (int i = 0; i < fields.Length; i++)
+        {
+            object field = fields[i].GetValue(toClone);
+            fields[i].SetValue(newOne, field is Array ? ((Array)field).Clone() : field);
         }
 
         return newOne;

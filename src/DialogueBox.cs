@@ -278,15 +278,12 @@ public class DialogueBox : UnityEngine.MonoBehaviour, Actuable
 
     public void OnTriggerExit2D(Collider2D col)
     {
-        if (currentIndex != -1)
+        if (General.playerLayer.Contains(col))
         {
-            if (General.playerLayer.Contains(col))
+            var mover = col.GetComponent<CharacterController2D>();
+            if (mover != null)
             {
-                var mover = col.GetComponent<CharacterController2D>();
-                if (mover != null)
-                {
-                    mover.Activator = null;
-                }
+                mover.Activator = null;
             }
         }
     }

@@ -79,9 +79,10 @@ public class LevelMap : MonoBehaviour
             (int)position.y);
 
         if (ExplorerPosition != CameraLastPosition)
+        {
+            CameraLastPosition = ExplorerPosition;
             ClearShadowMapRealtime();
-
-        CameraLastPosition = ExplorerPosition;
+        }
     }
 
     void ClearShadowMapRealtime()

@@ -21,6 +21,6 @@ public class ManaCounter : MonoBehaviour
     public void Update()
     {
         manaBar.fillAmount = Mathf.Lerp(manaBar.fillAmount, character.mana._Mana / character.mana.maxMana, LerpSpeed * Time.deltaTime);
-        manaBarText.text = ((int)(character.mana.maxMana * manaBar.fillAmount)).ToString();
+        manaBarText.text = (Mathf.RoundToInt(character.mana.maxMana * manaBar.fillAmount)).ToString();
     }
 }

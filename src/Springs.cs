@@ -51,7 +51,7 @@ public class Springs : MonoBehaviour
             Rigidbody2D rigidbody = collision.GetComponent<Rigidbody2D>();
             rigidbody.velocity = new Vector2(rigidbody.velocity.x, Mathf.Clamp(rigidbody.velocity.y, MinYVelocity, MaxYVelocity));
 
-            if (Sprite.localScale.y < initialScale.y)
+            if (Sprite.localScale.y != initialScale.y)
             {
                 StopAllCoroutines();
                 StartCoroutine(ReturnToNormalSpriteScale());
@@ -60,7 +60,7 @@ public class Springs : MonoBehaviour
     }
     IEnumerator ReturnToNormalSpriteScale()
     {
-        while (Sprite.localScale.y < initialScale.y - .001f)
+        while (Mathf.Abs(Sprite.localScale.y - initialScale.y) > .001f)
         {
             yield return new WaitForEndOfFrame();
             Vector3 newScale = Sprite.localScale;

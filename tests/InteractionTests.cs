@@ -216,6 +216,22 @@ public class InteractionTests : World
         Engine.Run(0.1f);
         Assert.Equal("C", tx.text);
     }
+    // Job 5: walking past a dialogue box without talking leaves nothing to actuate.
+    [Fact]
+    public void LeavingAnUnusedDialogueBoxClearsTheActivator()
+    {
+        CharacterController2D p = null;
+        Scene(() =>
+        {
+            p = Player();
+            Obj(0.5f, 0).AddComponent<DialogueBox>().General.Baloon = Go("B").transform;
+        });
+        Engine.Run(0.1f);
+        Assert.NotNull(p.Activator);
+        p.transform.position = new Vector3(10, 0, 0);
+        Engine.Run(0.1f);
+        Assert.Null(p.Activator);
+    }
     // Job 6: AllDialoguesClass, an unknown dialogue id.
     [Fact]
     public void AllDialoguesLoadsClonesOrCreatesEntries()
@@ -226,6 +242,7 @@ public class InteractionTests : World
         a.DefaultLanguage = "English";
         var x = new AllDialoguesClass.DialogueBoxInfo(true) { UniqueId = "x" };
         var y = new AllDialoguesClass.DialogueBoxInfo(true) { UniqueId = "y", Scene = "Old" };
+        y.Dialogue.phrases = new[] { Ph("A", P.baloonPosition.me) };
         a.DialogueBoxesInfos = new[] { x, y };
         Resources.Register("AllDialogues", a);
         Assert.Same(a, AllDialoguesClass.instance);
@@ -236,6 +253,8 @@ public class InteractionTests : World
         var n = a.LoadDialogues("z");
         Assert.Equal(new[] { x, y, c, n }, a.DialogueBoxesInfos);
         Assert.NotSame(y.Dialogue, c.Dialogue);
+        Assert.NotSame(y.Dialogue.phrases, c.Dialogue.phrases);
+        Assert.Equal(y.Dialogue.phrases, c.Dialogue.phrases);
         Assert.All(new[] { c, n }, e => Assert.Equal("Level", e.Scene));
         Assert.DoesNotContain(a.DialogueBoxesInfos[2..], e => e.UniqueId == "y" || e.UniqueId == "z");
     }

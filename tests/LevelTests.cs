@@ -77,9 +77,9 @@ public class LevelTests : World
         });
         Engine.Run(0.1f);
         Assert.True(s.Sprite.localScale.y < 1 && p.velocity.y > 0);
-        p.transform.position += Vector3.right * 5;
+        p.transform.position += Vector3.up * 5;
         Engine.Run(2);
-        Assert.Equal(10, p.velocity.y);
+        Assert.Equal(50, p.velocity.y);
         Assert.Equal(1, s.Sprite.localScale.y);
     }
     // Job 25: DragableBox.
@@ -217,8 +217,8 @@ public class LevelTests : World
         Engine.Frame();
         Assert.Equal(s, m.ShadowMapTexture.GetPixel(1, 1));
         pp.Call();
-        Assert.Equal(new Color(), m.ShadowMapTexture.GetPixel(1, 1));
-        Assert.Equal(s, m.ShadowMapTexture.GetPixel(2, 2));
+        Assert.Equal(new Color(), m.ShadowMapTexture.GetPixel(2, 2));
+        Assert.Equal(s, m.ShadowMapTexture.GetPixel(1, 1));
     }
     // Job 30: ShowTip.
     [Fact]

@@ -96,7 +96,7 @@ public class PanelTests : World
         Scene(() =>
         {
             n++;
-            Level().transform.position = new Vector3(2, 0, 0);
+            Level().transform.position = new Vector3(1, 0, 0);
             var m = Ui<LevelMap>();
             m.MainTilemap = m.gameObject.AddComponent<UnityEngine.Tilemaps.Tilemap>();
             m.MainTilemap.SetTile(new Vector3Int(), ScriptableObject.CreateInstance<UnityEngine.Tilemaps.Tile>());
@@ -300,6 +300,9 @@ public class PanelTests : World
         Assert.Equal("50", l.lifebarText.text);
         Assert.Equal(0.25f, m.manaBar.fillAmount, 3);
         Assert.Equal("25", m.manaBarText.text);
+        p.mana._Mana = 45;
+        Engine.Run(3);
+        Assert.Equal("45", m.manaBarText.text);
     }
 
     // Job 41: FPSConter.

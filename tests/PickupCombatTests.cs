@@ -155,9 +155,10 @@ public class PickupCombatTests : World
             Box(go, 1, 1, true);
             var a = go.AddComponent<AttackCollider>();
             a.HitEffect = Fx();
+            a.AddDamage = 5;
             a.critical = new AttackCollider.Critical { enable = true, Probability = 50, DragForce = new Vector2(4, 1), AdditionalStun = 1, ShakeCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)) };
             v = Victim(0.8f);
-            v.damage.life = 20;
+            v.damage.life = 30;
             v.Experience = 7;
         });
         Engine.Run(0.1f);

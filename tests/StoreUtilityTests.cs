@@ -72,9 +72,12 @@ public class StoreUtilityTests : World
         AdmobManager m = null;
         Scene(() => m = Go("Ads").AddComponent<AdmobManager>());
         Engine.Frame();
-        double got = 0;
-        Assert.True(m.ShowRewardedVideo((s, r) => got = r.Amount));
-        Assert.Equal(1, got);
+        double got = 0, got2 = 0;
+        Assert.True(m.ShowRewardedVideo((s, r) => got += r.Amount));
+        Engine.Frame();
+        Assert.True(m.ShowRewardedVideo((s, r) => got2 += r.Amount));
+        Assert.Equal((1.0, 1.0), (got, got2));
+        Assert.Equal(2, Debug.Logs.Count(l => l.StartsWith("HandleRewardBasedVideoRewarded")));
         m.ShowBanner();
         m.ShowIntersticial();
         SceneManager.LoadScene("Other");
@@ -103,6 +106,7 @@ public class StoreUtilityTests : World
         UnityPurchasing.Prices["gems"] = 1;
         Scene(() =>
         {
+            Go("P").AddComponent<Purchaser>();
             c = Shop();
             n = c.AddComponent<BuyNoAds>();
             n.productID = "noads";

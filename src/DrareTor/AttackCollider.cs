@@ -100,7 +100,7 @@ namespace DrareTor
 
                 if (critical.forceCritical || (critical.enable) && Random.Range(0f, 100f) < critical.Probability * GameManager.instance.LuckyMultiplier)
                 {
-                    DamageValue = critical._OriginalDamageValue * critical.DamageMultiplier;
+                    DamageValue = (critical._OriginalDamageValue + AddDamage) * critical.DamageMultiplier;
                     DragForce = critical.DragForce;
                     additionalStun = critical.AdditionalStun;
 

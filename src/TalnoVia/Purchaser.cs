@@ -45,7 +45,7 @@ namespace TalnoVia
 
                 return Instance;
             }
-            set { Instance = value; }
+            set { }
         }
 
         public static List<BuyItem> AllItemProductsScript;
