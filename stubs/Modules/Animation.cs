@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not the real thing): Animator with host-given states and clip lengths.
+// Stand-in for the Unity engine (not the real thing): Animator with host-given states, clip lengths and root motion.
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +7,8 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; internal set; }
+        // Host-given root motion per second.
+        internal Vector3 rootMotion;
     }
 
     public struct AnimatorClipInfo
@@ -21,12 +23,19 @@ namespace UnityEngine
         [NonSerialized] string current;
         [NonSerialized] Dictionary<string, bool> bools;
 
-        public Vector3 deltaPosition => Vector3.zero;
+        // The current state's root motion over this frame (zero when it has none).
+        public Vector3 deltaPosition => (Current()?.rootMotion ?? Vector3.zero) * Time.deltaTime;
 
-        // Host: adds a state of the controller with its clip length.
-        public void AddState(string name, float length)
+        // Host: adds a state of the controller with its clip length and, optionally, its root motion per second.
+        public void AddState(string name, float length, Vector3 rootMotion = default)
         {
-            states.Add(new AnimationClip { name = name, length = length });
+            states.Add(new AnimationClip { name = name, length = length, rootMotion = rootMotion });
+        }
+
+        AnimationClip Current()
+        {
+            string name = current ?? (states.Count > 0 ? states[0].name : null);
+            return states.Find(n => n.name == name);
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
@@ -36,8 +45,7 @@ namespace UnityEngine
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            string name = current ?? (states.Count > 0 ? states[0].name : null);
-            AnimationClip clip = states.Find(n => n.name == name);
+            AnimationClip clip = Current();
             return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = clip } };
         }
 
