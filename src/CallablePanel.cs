@@ -39,12 +39,11 @@ public class CallablePanel : MonoBehaviour
     {
         if (string.IsNullOrEmpty(UniqueName))
             return;
-        if (LastStart != Time.time)
-            ClearRegisters();
-        if (registredPanels.ContainsKey(UniqueName))
+        CallablePanel registred;
+        if (registredPanels.TryGetValue(UniqueName, out registred) && registred != null)
             print("Há 2 paineis usando o mesmo nome. " + gameObject.name);
         else
-            registredPanels.Add(UniqueName, this);
+            registredPanels[UniqueName] = this;
     }
 
     public virtual void Call()

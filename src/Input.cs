@@ -7,13 +7,14 @@ using UnityEngine;
 /// </summary>
 public static class Input
 {
-    // Frame each on-screen button was last held / went down / went up in.
-    static Dictionary<string, int> heldFrame = new Dictionary<string, int>();
+    // On-screen buttons held: from their down until their up.
+    static HashSet<string> held = new HashSet<string>();
+    // Frame each on-screen button last went down / went up in, for its readers.
     static Dictionary<string, int> downFrame = new Dictionary<string, int>();
     static Dictionary<string, int> upFrame = new Dictionary<string, int>();
-    // Downs and ups no script has read yet.
-    static HashSet<string> pendingDown = new HashSet<string>();
-    static HashSet<string> pendingUp = new HashSet<string>();
+    // Downs and ups no script has read yet, with the frame they were sent in.
+    static Dictionary<string, int> pendingDown = new Dictionary<string, int>();
+    static Dictionary<string, int> pendingUp = new Dictionary<string, int>();
 
     public static Vector3 mousePosition { get { return UnityEngine.Input.mousePosition; } }
 
@@ -22,7 +23,7 @@ public static class Input
     /// </summary>
     public static void Autoconfigure()
     {
-        heldFrame.Clear();
+        held.Clear();
         downFrame.Clear();
         upFrame.Clear();
         pendingDown.Clear();
@@ -30,30 +31,33 @@ public static class Input
     }
 
     /// <summary>
-    /// Holds the button for the frame it is sent in.
+    /// Holds the button (its down already holds it until its up).
     /// </summary>
     public static void PressButtonMobile(string name)
     {
-        heldFrame[name] = Time.frameCount;
+        held.Add(name);
     }
 
     /// <summary>
-    /// GetButtonDown answers true for the frame in which a script next reads the button.
+    /// GetButtonDown answers true for the frame in which a script first reads the button: the
+    /// frame it was sent in, or the next one when it came after that frame's readers; never later.
     /// </summary>
     public static void PressButtonDownMobile(string name)
     {
-        pendingDown.Add(name);
+        pendingDown[name] = Time.frameCount;
+        held.Add(name);
     }
 
     public static void PressButtonUpMobile(string name)
     {
-        pendingUp.Add(name);
+        pendingUp[name] = Time.frameCount;
+        held.Remove(name);
     }
 
-    static bool Mobile(Dictionary<string, int> frames, HashSet<string> pending, string name)
+    static bool Mobile(Dictionary<string, int> frames, Dictionary<string, int> pending, string name)
     {
-        if (pending != null && pending.Remove(name)) frames[name] = Time.frameCount;
         int frame;
+        if (pending.TryGetValue(name, out frame) && pending.Remove(name) && frame >= Time.frameCount - 1) frames[name] = Time.frameCount;
         return frames.TryGetValue(name, out frame) && frame == Time.frameCount;
     }
 
@@ -64,7 +68,7 @@ public static class Input
 
     public static bool GetButton(string name)
     {
-        return UnityEngine.Input.GetButton(name) || Mobile(heldFrame, null, name);
+        return UnityEngine.Input.GetButton(name) || held.Contains(name);
     }
 
     public static bool GetButtonDown(string name)

@@ -1,11 +1,12 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static class SceneManagerExtension
 {
-    // Loads the scene once the fade's duration has passed in real time (also while paused).
+    // Fades the screen to black over the duration in real time (also while paused), loads the scene, fades back.
     public static void LoadSceneWithFades(string name, float duration = 0.5f)
     {
-        new GameObject("SceneFade").AddComponent<SceneFade>().DelayedCallRealTime(() => SceneManager.LoadScene(name), duration);
+        SceneFade fade = new GameObject("SceneFade").AddComponent<SceneFade>();
+        fade.sceneName = name;
+        fade.duration = duration;
     }
 }

@@ -127,6 +127,7 @@ public class InteractionTests : World
             cam = c.AddComponent<Camera>().transform;
         });
         Engine.Run(0.1f);
+        p.velocity = Vector2.right * 8;
         Press();
         Engine.Run(0.3f);
         Assert.True(p.rootMotion.CutsceneMode);
@@ -140,6 +141,7 @@ public class InteractionTests : World
         Assert.True(p.rootMotion.CutsceneMode);
         Engine.Run(0.6f);
         Assert.False(p.rootMotion.CutsceneMode);
+        Assert.Equal(b.transform.position, p.transform.position);
         Assert.Equal("Idle", St(b));
     }
     // Job 4: Teleporter to a scene.

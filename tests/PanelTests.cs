@@ -271,6 +271,7 @@ public class PanelTests : World
         });
         Engine.Frame();
         Assert.False(b);
+        Object.Instantiate(k);
         CallablePanel.CallPanel("Skill");
         Engine.Run(0.1f);
         Assert.InRange(k.rectTransform.anchoredPosition.y, -1000, -100);
@@ -353,11 +354,12 @@ public class PanelTests : World
             k.SkillsToDisable = new[] { "Walk" };
             k.SkillsToEnable = new[] { "Action" };
         });
-        k.OnPointerDown(null);
         UnityEngine.Input.SetAxis("Horizontal", 1);
         Engine.Run(0.3f);
+        k.OnPointerDown(null);
+        Engine.Run(1);
         var p = GameManager.instance.Player;
-        Assert.Equal(0, p.transform.position.x);
+        Assert.Equal(0, p.velocity.x, 2);
         Assert.False(p.action.disable);
     }
 
@@ -368,9 +370,10 @@ public class PanelTests : World
         UIButtonToButton b = null;
         SwitcherUIButtonToButton w = null, o = null;
         Switch s = null;
+        Transform p = null;
         Scene(() =>
         {
-            Player();
+            p = Player(-3).transform;
             s = Box(Go("S"), 1, 1, true).gameObject.AddComponent<Switch>();
             s.animator = s.gameObject.AddComponent<Animator>();
             s.animator.AddState("", 0.1f);
@@ -383,8 +386,16 @@ public class PanelTests : World
             w.SwitchTo = new[] { o };
         });
         Engine.Run(0.1f);
+        // A tap with nothing to act on is not kept for the lever the player reaches later.
         b.OnPointerDown(null);
-        Engine.Frame();
+        b.OnPointerUp(null);
+        Engine.Run(1);
+        p.position = Vector3.zero;
+        Engine.Run(0.1f);
+        Assert.False(s.On);
+        b.OnPointerDown(null);
+        Assert.True(Input.GetButton("Action"));
+        Engine.Run(0.2f);
         Assert.True(s.On);
         Assert.True(Input.GetButton("Action"));
         b.OnPointerUp(null);
@@ -429,12 +440,19 @@ public class PanelTests : World
         Scene(() => l = Go("L").AddComponent<LevelSelector>(), "Menu");
         SceneManager.Register("Level", () => { });
         l.Sfx = new AudioClip("c", 1);
+        Time.timeScale = 0;
         l.LoadScene("Level");
         Assert.Equal(l.Sfx, AudioSource.Played[0].clip);
         Engine.Run(0.6f);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        var i = Object.FindObjectOfType<SceneFade>().GetComponent<Image>();
+        Assert.Equal(new Color(0, 0, 0, i.color.a), i.color);
+        Assert.InRange(i.color.a, 0.7f, 0.9f);
         Engine.Run(0.2f);
         Assert.Equal("Level", SceneManager.GetActiveScene().name);
+        Assert.True(i && i.color.a > 0.7f);
+        Engine.Run(0.8f);
+        Assert.False(i.gameObject);
     }
 
     // Job 47: InputDebug.

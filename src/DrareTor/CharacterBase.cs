@@ -164,7 +164,11 @@ namespace DrareTor
         public void EnableCutsceneMode(bool enable = true)
         {
             rootMotion.CutsceneMode = enable;
-            if (enable) CrossFade(idle.IdleAnimation);
+            if (enable)
+            {
+                CrossFade(idle.IdleAnimation);
+                velocity = new Vector2(0, velocity.y);
+            }
         }
 
         public void EnableCutsceneMode(CutsceneMode mode)

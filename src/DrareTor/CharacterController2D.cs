@@ -75,9 +75,9 @@ namespace DrareTor
         public override void FixedUpdate()
         {
             base.FixedUpdate();
-            if (dead || rootMotion.UseRootMotion || rootMotion.CutsceneMode || stunned || walk.disable) return;
+            if (dead || rootMotion.UseRootMotion || rootMotion.CutsceneMode || stunned) return;
 
-            float axis = Input.GetAxis(walk.Axis);
+            float axis = walk.disable ? 0 : Input.GetAxis(walk.Axis);
             if (axis != 0 && axis > 0 != facingRight)
             {
                 Flip(axis > 0);

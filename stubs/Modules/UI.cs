@@ -10,8 +10,16 @@ namespace UnityEngine
         }
     }
 
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay,
+        ScreenSpaceCamera,
+        WorldSpace
+    }
+
     public class Canvas : Behaviour
     {
+        public RenderMode renderMode;
     }
 
     public class CanvasGroup : Behaviour
