@@ -57,7 +57,7 @@ public static class Input
     static bool Mobile(Dictionary<string, int> frames, Dictionary<string, int> pending, string name)
     {
         int frame;
-        if (pending.TryGetValue(name, out frame) && pending.Remove(name) && frame >= Time.frameCount - 1) frames[name] = Time.frameCount;
+        if (pending.Remove(name, out frame) && frame >= Time.frameCount - 1) frames[name] = Time.frameCount;
         return frames.TryGetValue(name, out frame) && frame == Time.frameCount;
     }
 
