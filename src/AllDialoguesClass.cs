@@ -124,7 +124,7 @@ public class AllDialoguesClass : ScriptableObject
         // Get the number of seconds since 1 January 1970
         System.DateTime _foo = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
         double _secondsSince = (System.DateTime.UtcNow - _foo).TotalSeconds;
-        string toret = "-" + string.Format("{0:X}", System.Convert.ToInt32(_secondsSince)) + "-" + string.Format("{0:X}", System.Convert.ToInt32(Time.time * 1000000)) + "-" + string.Format("{0:X}", _rnd.Next(1000000000));
+        string toret = "-" + string.Format("{0:X}", System.Convert.ToInt32(_secondsSince)) + "-" + string.Format("{0:X}", System.Convert.ToInt64(Time.time * 1000000)) + "-" + string.Format("{0:X}", _rnd.Next(1000000000));
         Debug.Log("Generated Unique ID: " + toret);
         return toret;
     }

@@ -30,8 +30,13 @@ public class CallablePanel : MonoBehaviour
 
     public static void ClearRegisters()
     {
-        registredPanels.Clear();
-        OpenedPanels.Clear();
+        // Frees the names of the panels that are gone (a previous scene's); live panels stay.
+        foreach (string name in new List<string>(registredPanels.Keys))
+        {
+            if (registredPanels[name] == null)
+                registredPanels.Remove(name);
+        }
+        OpenedPanels.RemoveAll(panel => panel == null);
         LastStart = Time.time;
     }
 

@@ -252,6 +252,7 @@ public class InteractionTests : World
         Assert.Equal(0, AllDialoguesClass.currentLangIndex);
         Assert.Same(x, a.LoadDialogues("x"));
         var c = a.LoadDialogues("y");
+        Engine.Frame(2200);
         var n = a.LoadDialogues("z");
         Assert.Equal(new[] { x, y, c, n }, a.DialogueBoxesInfos);
         Assert.NotSame(y.Dialogue, c.Dialogue);

@@ -282,6 +282,12 @@ public class PanelTests : World
         Engine.Run(0.4f);
         Assert.False(k.gameObject.activeSelf);
         Assert.True(a.Waiting);
+        var late = Object.Instantiate(a);
+        Engine.Frame();
+        Assert.False(late);
+        CallablePanel.CallPanel("Skill");
+        Scene(() => { Ui<SkillPanel>().UniqueName = "Skills"; Ui<GemShop>().UniqueName = "Gem"; }, "Castle");
+        CallablePanel.CallPanel("Skills");
     }
 
     // Job 40: LifeCounter / ManaCounter.
