@@ -85,8 +85,9 @@ public class EnemyTests : World
         Scene(() =>
         {
             Box(Go("G", 0, -1), 8, 1);
-            Box(Go("Wall", 3));
+            Box(Go("Wall", 3, 0, 11));
             w = Walker<WalkerEnemy>(0);
+            w.walk.WallLayer = 1 << 11;
             w.walk.LandSfx = clip;
             h = Hit(0, 9, 100);
         });

@@ -7,7 +7,7 @@ namespace DrareTor
         public AttackCollider attackCollider;
         public void ChangeTag(string tag)
         {
-            if (tag != string.Empty)
+            if (tag != string.Empty && attackCollider != null)
             {
                 attackCollider.flags.Clear();
                 attackCollider.flags.Add(tag);

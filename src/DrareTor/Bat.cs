@@ -24,7 +24,7 @@ namespace DrareTor
         {
             StartPosition = this.transform.position;
         }
-        void OneEnable()
+        public override void OnEnable()
         {
             waked = false;
             CrossFade(idle.IdleAnimation);
@@ -60,7 +60,7 @@ namespace DrareTor
                 if (dead) yield break;
             }
             transform.position = StartPosition;
-            this.OneEnable();
+            this.OnEnable();
 
         }
 

@@ -62,7 +62,7 @@ namespace DrareTor
 
 		protected virtual void WaitDamageFall()
 		{
-			if (grounded && !stunned)
+			if (grounded && stunned)
 			{
 				stunned = false;
 			}
@@ -127,10 +127,10 @@ namespace DrareTor
 				AudioSingleton.instance.PlaySFX(walk.LandSfx, transform.position, walk.LandSfxVolume);
 			}
 
-			// Any GroundLayer collider inside the mirrored area counts as a wall.
+			// Any WallLayer collider inside the mirrored area counts as a wall.
 			FacingWall = (bool)Physics2D.OverlapArea(transform.position + (facingRight ? WallDetectorArea.min : new Vector3(-WallDetectorArea.min.x, WallDetectorArea.min.y, 0)),
 			transform.position + (facingRight ? WallDetectorArea.max : new Vector3(-WallDetectorArea.max.x, WallDetectorArea.max.y, 0)),
-			walk.GroundLayer);
+			walk.WallLayer);
 		}
 
 		protected override void HandleDamage()
