@@ -275,5 +275,13 @@ public class AdmobManager : MonoBehaviour
         print("Fechando os banners da cena " + current.name);
         DestroyBanner();
         DestroyInterstitial();
+        // A manager destroyed with the scene lets go of the event; one that stays loads new ads.
+        if (this == null)
+        {
+            SceneManager.sceneUnloaded -= CloseAllAds;
+            return;
+        }
+        RequestBanner(BannerAnchorPosition.x, BannerAnchorPosition.y);
+        RequestIntersticial();
     }
 }

@@ -117,10 +117,10 @@ public class AllDialoguesClass : ScriptableObject
         CurrentLanguage = "Portuguese";
         currentLangIndex = -1;
     }
+    static System.Random _rnd = new System.Random();
+
     public static string GetUniqueID()
     {
-        System.Random _rnd = new System.Random();
-
         // Get the number of seconds since 1 January 1970
         System.DateTime _foo = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
         double _secondsSince = (System.DateTime.UtcNow - _foo).TotalSeconds;

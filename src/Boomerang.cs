@@ -66,7 +66,7 @@ public class Boomerang : DrareTor.AttackCollider, OriginReferenceInstantiator
         float t = 0;
         while (t < TravelDuration + 0.016f)
         {
-            t += Time.fixedDeltaTime;
+            t += Time.deltaTime;
             transform.position = Vector3.Lerp(StartPoint, EndPoint, GoingCurve.Evaluate(t / TravelDuration));
             yield return new WaitForEndOfFrame();
         }
@@ -78,7 +78,7 @@ public class Boomerang : DrareTor.AttackCollider, OriginReferenceInstantiator
         t = 0;
         while (t < TravelDuration + 0.016f)
         {
-            t += Time.fixedDeltaTime;
+            t += Time.deltaTime;
             transform.position = Vector3.Lerp(EndPoint, (origin != null && returnToPlayer) ? origin.position : StartPoint, BackingCurve.Evaluate(t / TravelDuration));
             yield return new WaitForEndOfFrame();
         }

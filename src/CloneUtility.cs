@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Copies each public property and field into a new instance of the runtime type. Arrays get a
-/// fresh array, but the elements and all other values are shared.
+/// Copies each public settable property and field into a new instance of the runtime type. Arrays
+/// get a fresh array (a null one stays null), but the elements and all other values are shared.
 /// </summary>
 public class CloneUtility
 {
@@ -16,9 +16,12 @@ public class CloneUtility
 
         for (int i = 0; i < properties.Length; i++)
         {
+            if (!properties[i].CanWrite)
+                continue;
+
             object prop = properties[i].GetValue(toClone, null);
 
-            if (properties[i].PropertyType.IsArray == true)
+            if (properties[i].PropertyType.IsArray == true && prop != null)
             {
                 Array vals = Array.CreateInstance(properties[i].PropertyType.GetElementType(), ((Array)prop).Length);
                 Array.Copy((Array)prop, vals, ((Array)prop).Length);

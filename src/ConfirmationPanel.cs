@@ -48,7 +48,7 @@ public class ConfirmationPanel : CallablePanel
         // there.
         if (Instance.Waiting || Instance.Closing)
         {
-            Instance.SubAsk(Title, question, ConfirmationCallback);
+            Instance.SubAsk(Title, question, ConfirmationCallback, NegationCallback);
         }
         else
         {
@@ -59,7 +59,7 @@ public class ConfirmationPanel : CallablePanel
             Instance.Call();
         }
     }
-    public void SubAsk(string Title, string question, GenericMethod ConfirmationCallback)
+    public void SubAsk(string Title, string question, GenericMethod ConfirmationCallback, GenericMethod NegationCallback)
     {
         // The copy still holds the text and callbacks of the question now on screen.
         var newObj = Instantiate(gameObject, transform.parent);
@@ -75,8 +75,9 @@ public class ConfirmationPanel : CallablePanel
         var oldQuestion = Instance.QuestionUI.text;
         var oldYesCallback = YesCallBack;
         var oldNoCallBack = NoCallBack;
-        // Answering No on the new question asks the previous question again.
-        Ask(Title, question, ConfirmationCallback, () => Ask(oldtitle, oldQuestion, oldYesCallback, oldNoCallBack));
+        // Answering No on the new question runs its own No callback, then asks the previous
+        // question again.
+        Ask(Title, question, ConfirmationCallback, () => { if (NegationCallback != null) NegationCallback(); Ask(oldtitle, oldQuestion, oldYesCallback, oldNoCallBack); });
 
         rectTransform.SlideFromTo(Vector2.zero, PanelSlideFrom, slideSpeed);
 

@@ -36,6 +36,9 @@ public class EnemyBG : EnemyBase
         if (!isOnFloor || isOnWall)
         { // if not touching the ground or the wall then flip, and change direction
             Flip();
+            // The flags are the old direction's until the next Update looks again.
+            isOnFloor = true;
+            isOnWall = false;
         }
     }
 }

@@ -36,10 +36,15 @@ public class Item : Valuable
         gameObject.SetActive(false);
 
         if (Registrar != string.Empty)
-            ScorePanel.instance.OnLevelCompleted += delegate ()
-            {
-                PlayerPrefs.SetInt(Registrar, 1);
-            };
+        {
+            ScorePanel.instance.OnLevelCompleted -= SaveRegistrar;
+            ScorePanel.instance.OnLevelCompleted += SaveRegistrar;
+        }
+    }
+
+    void SaveRegistrar()
+    {
+        PlayerPrefs.SetInt(Registrar, 1);
     }
 
     public virtual void OnCollect(Collider2D collision) { }

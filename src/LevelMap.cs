@@ -75,8 +75,8 @@ public class LevelMap : MonoBehaviour
         position.y /= MainTilemap.cellSize.y;
 
         Vector2Int ExplorerPosition = new Vector2Int(
-            (int)position.x,
-            (int)position.y);
+            Mathf.FloorToInt(position.x),
+            Mathf.FloorToInt(position.y));
 
         if (ExplorerPosition != CameraLastPosition)
         {

@@ -36,6 +36,7 @@ public class LotInstantiator : MonoBehaviour
                     if (Vacancies[i].candidateItem[a].Item == null)
                     {
                         Debug.LogError(gameObject.name + " -> Está faltando referenciar um tem");
+                        continue;
                     }
 
                     GameObject go = UniversalObjectPooling.PooledInstantiate(Vacancies[i].candidateItem[a].Item, InstantiationPoint.position, Quaternion.identity);

@@ -14,9 +14,8 @@ public class ManaPotion : Item
             {
                 character.mana._Mana = Mathf.Clamp(character.mana._Mana + Value, 0f, character.mana.maxMana);
                 GameObject.Destroy(gameObject);
+                AudioSingleton.instance.PlaySFX(Sfx, transform.position, SfxVolume);
             }
-
-            AudioSingleton.instance.PlaySFX(Sfx, transform.position, SfxVolume);
         }
     }
 }

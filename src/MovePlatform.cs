@@ -61,7 +61,8 @@ public class MovePlatform : MonoBehaviour
 
     void OnCollisionExit2D(Collision2D other)
     { // when an object leaves the platform set its parent as null
-        // Any object that stops touching the platform loses its parent, not only the player.
-        other.transform.SetParent(null);
+        // Only an object that rides as the platform's child loses its parent.
+        if (other.transform.parent == transform)
+            other.transform.SetParent(null);
     }
 }

@@ -39,7 +39,7 @@ public class RotatingMirror : DamageTaker
         float startRotation = transform.eulerAngles.z;
         while (t < RotationDuration)
         {
-            t += Time.fixedDeltaTime;
+            t += Time.deltaTime;
             Vector3 euler = transform.eulerAngles;
             euler.z = Mathf.Lerp(startRotation, EndRotation, t / RotationDuration);
             transform.eulerAngles = euler;

@@ -94,7 +94,7 @@ public class ScorePanel : MonoBehaviour
         float t = 0;
         while (t < FadeTime)
         {
-            t += .016f;
+            t += Time.unscaledDeltaTime;
             rectTransform.anchoredPosition = Vector2.Lerp(rectTransform.anchoredPosition, Vector2.zero, t / FadeTime);
             yield return new WaitForEndOfFrame();
         }
@@ -167,7 +167,7 @@ public class ScorePanel : MonoBehaviour
         float t = 0;
         while (t < FadeTime)
         {
-            t += .016f;
+            t += Time.unscaledDeltaTime;
             rectTransform.anchoredPosition = Vector2.Lerp(rectTransform.anchoredPosition, new Vector2(0, -630), t / FadeTime);
             yield return new WaitForEndOfFrame();
         }

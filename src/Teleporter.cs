@@ -28,7 +28,7 @@ public class Teleporter : MonoBehaviour, Actuable
     [AnimatorStatesDropdown()]
     public string TeleportReceptionAnimation;
 
-    [AnimatorGetStateLength("TeleportEmissionAnimation")]
+    [AnimatorGetStateLength("TeleportReceptionAnimation")]
     public float ReceptionDuration;
 
 

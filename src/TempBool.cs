@@ -20,6 +20,6 @@ public class TempBool
     
     public void set(bool _value, float duration = 0.5f)
     {
-        expireTime = Time.time + duration;
+        expireTime = Time.time + (_value ? duration : 0);
     }
 }

@@ -205,7 +205,9 @@ public class PickupCombatTests : World
             b.WaitingTimeToReturn = 1;
             v = Victim(-3);
         });
-        Engine.Run(0.6f);
+        Engine.Run(0.45f);
+        Assert.InRange(b.transform.position.x, -2.8f, -2.6f);
+        Engine.Run(0.15f);
         Assert.Equal(-3, b.transform.position.x, 3);
         Assert.True(b.MultiHit);
         Engine.Run(1);

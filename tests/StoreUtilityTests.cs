@@ -62,7 +62,9 @@ public class StoreUtilityTests : World
     public class P
     {
         public int[] A { get; set; }
+        public int[] N { get; set; }
         public string S { get; set; }
+        public int L => A.Length;
     }
 
     // Job 48: AdmobManager.
@@ -80,8 +82,17 @@ public class StoreUtilityTests : World
         Assert.Equal(2, Debug.Logs.Count(l => l.StartsWith("HandleRewardBasedVideoRewarded")));
         m.ShowBanner();
         m.ShowIntersticial();
+        Object.DontDestroyOnLoad(m.gameObject);
         SceneManager.LoadScene("Other");
         Logged("bannerView estava carregado", "estava carregado o intersticial", "Fechando os banners da cena Level", "intersticial destruido");
+        Engine.Frame();
+        m.ShowIntersticial();
+        Assert.Equal(2, Debug.Logs.Count(l => l == "estava carregado o intersticial"));
+        Object.Destroy(m.gameObject);
+        Engine.Frame();
+        SceneManager.LoadScene("A");
+        SceneManager.LoadScene("B");
+        Assert.DoesNotContain("Fechando os banners da cena A", Debug.Logs);
     }
 
     // Job 48: an empty ad unit id fails to load; with noads no banner is requested.
@@ -185,6 +196,7 @@ public class StoreUtilityTests : World
         Assert.NotSame(a.A, b.A);
         Assert.Equal(a.A, b.A);
         Assert.Equal("s", b.S);
+        Assert.Null(b.N);
     }
 
     // Job 52: TextureUtility.LoadTexture.
@@ -234,6 +246,9 @@ public class StoreUtilityTests : World
         Engine.Run(0.4f);
         Assert.True(b);
         Engine.Run(0.2f);
+        Assert.False(b);
+        b.set(true, 0.5f);
+        b.set(false);
         Assert.False(b);
     }
 

@@ -41,6 +41,7 @@ namespace UnityEngine
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
+        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
