@@ -34,7 +34,7 @@ public class DragableBox : MonoBehaviour
     {
         if (started)
         {
-            bool pushing = (bool)pressedByPlayer
+            bool pushing = pressedByPlayer
                 && player != null
                 && Mathf.Abs(collisionNormal.x) > 0.95f
                 && ((player.velocity.x > 0 && transform.position.x > player.transform.position.x) || (player.velocity.x < 0 && transform.position.x < player.transform.position.x));

@@ -92,9 +92,9 @@ public class LevelMap : MonoBehaviour
         CellPosition.y -= FirstTilemapCellPosition.y;
 
         int xStart = Mathf.Clamp(CellPosition.x - (ViewSpaceSize.x / 2), 0, 999999);
-        int xFinal = Mathf.Clamp(xStart + ViewSpaceSize.x, -99999, (int)ShadowMapBoolMatrix.GetLength(0));
+        int xFinal = Mathf.Clamp(xStart + ViewSpaceSize.x, -99999, ShadowMapBoolMatrix.GetLength(0));
         int yStart = Mathf.Clamp(CellPosition.y - (ViewSpaceSize.y / 2), 0, 999999);
-        int yFinal = Mathf.Clamp(yStart + ViewSpaceSize.y, -99999, (int)ShadowMapBoolMatrix.GetLength(1));
+        int yFinal = Mathf.Clamp(yStart + ViewSpaceSize.y, -99999, ShadowMapBoolMatrix.GetLength(1));
 
         for (int y = yStart; y < yFinal; y++)
         {

@@ -112,7 +112,7 @@ public class ScorePanel : MonoBehaviour
         int totalBabyDogs = 3;
         _ChestCounter.text = (chestsCollected + "/" + totalChests);
         _BabyDogCounter.text = (babyDogCollecteds + "/" + totalBabyDogs);
-        float chestsCompletion = (((float)chestsCollected / (float)totalChests) + ((float)babyDogCollecteds / (float)totalBabyDogs)) / 2;
+        float chestsCompletion = (((float)chestsCollected / totalChests) + ((float)babyDogCollecteds / totalBabyDogs)) / 2;
         print(("1 " + chestsCompletion));
         if (chestsCompletion > .3f)
         {

@@ -53,7 +53,7 @@ public class TextPopUp : MonoBehaviour
 
     public static void Create(GameObject prefab, Vector3 position, string text)
     {
-        GameObject TextPopupObj = (GameObject)UniversalObjectPooling.PooledInstantiate(prefab, position, Quaternion.identity); ;
+        GameObject TextPopupObj = UniversalObjectPooling.PooledInstantiate(prefab, position, Quaternion.identity);
         // The component may sit on a child of the prefab root.
         var TextPopup = TextPopupObj.GetComponentInChildren<TextPopUp>();
         TextPopup.SetText(text);

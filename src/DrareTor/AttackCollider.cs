@@ -93,7 +93,7 @@ namespace DrareTor
                 {
                     AudioSingleton.instance.PlaySFX(sfx, transform.position, sfxVolume);
                 }
-                bool toRight = ((Character != null ? Character.transform.position.x : transform.position.x) > col.bounds.center.x) ? true : false;
+                bool toRight = (Character != null ? Character.transform.position.x : transform.position.x) > col.bounds.center.x;
 
 
 

@@ -133,7 +133,7 @@ namespace DrareTor
             {
                 area.DrawBox(transform.position, !facingRight, color);
             }
-            return (bool)Physics2D.OverlapArea(transform.position + (facingRight ? area.min : new Vector3(-area.min.x, area.min.y, 0)),
+            return Physics2D.OverlapArea(transform.position + (facingRight ? area.min : new Vector3(-area.min.x, area.min.y, 0)),
             transform.position + (facingRight ? area.max : new Vector3(-area.max.x, area.max.y, 0)),
             layer);
         }

@@ -104,7 +104,7 @@ namespace DrareTor
 		{
 			// Facing left mirrors the area on x, e.g. a min of (0.5, -1) becomes (-0.5, -1). An
 			// abyss means no GroundLayer collider is inside the area.
-			facingAbyss = !(bool)Physics2D.OverlapArea(transform.position + (facingRight ? walk.AbyssDetectionArea.min : new Vector3(-walk.AbyssDetectionArea.min.x, walk.AbyssDetectionArea.min.y, 0)),
+			facingAbyss = !Physics2D.OverlapArea(transform.position + (facingRight ? walk.AbyssDetectionArea.min : new Vector3(-walk.AbyssDetectionArea.min.x, walk.AbyssDetectionArea.min.y, 0)),
 			transform.position + (facingRight ? walk.AbyssDetectionArea.max : new Vector3(-walk.AbyssDetectionArea.max.x, walk.AbyssDetectionArea.max.y, 0)),
 			walk.GroundLayer);
 
@@ -119,7 +119,7 @@ namespace DrareTor
 		{
 			var PreviousGrounded = grounded;
 
-			grounded = (bool)Physics2D.OverlapCircle(GroundDetectionPoint + transform.position, GroundDetectorRadius, walk.GroundLayer);
+			grounded = Physics2D.OverlapCircle(GroundDetectionPoint + transform.position, GroundDetectorRadius, walk.GroundLayer);
 
 			// Plays only on the step the character goes from airborne to grounded.
 			if (grounded && PreviousGrounded == false && walk.LandSfx != null)
@@ -128,7 +128,7 @@ namespace DrareTor
 			}
 
 			// Any WallLayer collider inside the mirrored area counts as a wall.
-			FacingWall = (bool)Physics2D.OverlapArea(transform.position + (facingRight ? WallDetectorArea.min : new Vector3(-WallDetectorArea.min.x, WallDetectorArea.min.y, 0)),
+			FacingWall = Physics2D.OverlapArea(transform.position + (facingRight ? WallDetectorArea.min : new Vector3(-WallDetectorArea.min.x, WallDetectorArea.min.y, 0)),
 			transform.position + (facingRight ? WallDetectorArea.max : new Vector3(-WallDetectorArea.max.x, WallDetectorArea.max.y, 0)),
 			walk.WallLayer);
 		}
