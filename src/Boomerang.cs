@@ -88,6 +88,5 @@ public class Boomerang : DrareTor.AttackCollider, OriginReferenceInstantiator
     public void SetOriginReference(Transform _origin)
     {
         origin = _origin;
-        DrareTor.CharacterController2D orig = origin.parent.GetComponent<DrareTor.CharacterController2D>();
     }
 }

@@ -29,7 +29,7 @@ public class MotherSpiderComplement : MonoBehaviour
 
             if (!walkerEnemy.stunned && !walkerEnemy.dead)
             {
-                GameObject web = UniversalObjectPooling.PooledInstantiate(WebPrefab, Target.position, Quaternion.identity);
+                UniversalObjectPooling.PooledInstantiate(WebPrefab, Target.position, Quaternion.identity);
             }
         }
     }

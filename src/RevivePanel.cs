@@ -42,7 +42,6 @@ public class RevivePanel : CallablePanel
     }
     int CalcCost()
     {
-        int calc = (int)((GameManager.instance.Player.ressurrection.ressurectionTimesInThisLevel == 0) ? GameManager.instance.Player.ressurrection.cost : Mathf.Pow(2, GameManager.instance.Player.ressurrection.ressurectionTimesInThisLevel) * GameManager.instance.Player.ressurrection.cost);
-        return calc;
+        return (int)((GameManager.instance.Player.ressurrection.ressurectionTimesInThisLevel == 0) ? GameManager.instance.Player.ressurrection.cost : Mathf.Pow(2, GameManager.instance.Player.ressurrection.ressurectionTimesInThisLevel) * GameManager.instance.Player.ressurrection.cost);
     }
 }

@@ -50,8 +50,7 @@ public class SecretGridArea : MonoBehaviour
 
     IEnumerator FadeInCo()
     {
-        Color begin = tilemap.color;
-        Color transition = begin;
+        Color transition = tilemap.color;
         // With fadeSpeed 1, going from 1 to 0.3 takes about 0.7 seconds.
         while (transition.a > transparency + 0.0001f)
         {
@@ -67,8 +66,7 @@ public class SecretGridArea : MonoBehaviour
 
     IEnumerator FadeOutCo()
     {
-        Color begin = tilemap.color;
-        Color transition = begin;
+        Color transition = tilemap.color;
         while (transition.a < 0.999f)
         {
             yield return new WaitForEndOfFrame();

@@ -32,7 +32,7 @@ public class TNT : MonoBehaviour
             AudioSingleton.instance.PlaySFX(sfxExplosion, transform.position, sfxVolume);
         }
         // The explosion is created before this object is removed, at the same position.
-        GameObject tnt = Instantiate(ExplosionObject, transform.position, Quaternion.identity);
+        Instantiate(ExplosionObject, transform.position, Quaternion.identity);
         Destroy(gameObject);
 
     }
