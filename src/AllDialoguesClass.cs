@@ -122,8 +122,8 @@ public class AllDialoguesClass : ScriptableObject
     public static string GetUniqueID()
     {
         // Get the number of seconds since 1 January 1970
-        System.DateTime _foo = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
-        double _secondsSince = (System.DateTime.UtcNow - _foo).TotalSeconds;
+        System.DateTime _epoch = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
+        double _secondsSince = (System.DateTime.UtcNow - _epoch).TotalSeconds;
         string toret = "-" + string.Format("{0:X}", System.Convert.ToInt32(_secondsSince)) + "-" + string.Format("{0:X}", System.Convert.ToInt64(Time.time * 1000000)) + "-" + string.Format("{0:X}", _rnd.Next(1000000000));
         Debug.Log("Generated Unique ID: " + toret);
         return toret;

@@ -230,17 +230,17 @@ public class DialogueBox : UnityEngine.MonoBehaviour, Actuable
                     switch (Actor)
                     {
                         case baloonPosition.me:
-                            var a = dialogueBox.GetComponent<Animator>();
-                            if (a)
+                            var ownAnimator = dialogueBox.GetComponent<Animator>();
+                            if (ownAnimator)
                             {
-                                a.CrossFade(Name, 0);
+                                ownAnimator.CrossFade(Name, 0);
                             }
                             break;
                         case baloonPosition.player:
-                            var b = dialogueBox.Player.GetComponent<Animator>();
-                            if (b)
+                            var playerAnimator = dialogueBox.Player.GetComponent<Animator>();
+                            if (playerAnimator)
                             {
-                                b.CrossFade(Name, 0);
+                                playerAnimator.CrossFade(Name, 0);
                             }
                             break;
                         case baloonPosition.specify:

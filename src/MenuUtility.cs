@@ -8,9 +8,9 @@ public class MenuUtility : CallablePanel
         print("DisplayDialog()");
 
         GameObject prefab = (GameObject)FileUtility.LoadFile("DisplayDialogPrefab");
-        GameObject Ddialog = GameObject.Instantiate(prefab, Parent);
-        Ddialog.name = "newDisplayDialog";
-        DisplayDialog dialog = Ddialog.GetComponent<DisplayDialog>();
+        GameObject dialogObject = GameObject.Instantiate(prefab, Parent);
+        dialogObject.name = "newDisplayDialog";
+        DisplayDialog dialog = dialogObject.GetComponent<DisplayDialog>();
         dialog.UniqueName = uniqueName;
         dialog.Initialize(message, NoCallBack, YesCallBack);
         dialog.Call();
@@ -21,9 +21,9 @@ public class MenuUtility : CallablePanel
         print("DisplayDialog()");
 
         GameObject prefab = (GameObject)FileUtility.LoadFile("DisplayDialogPrefab");
-        GameObject Ddialog = GameObject.Instantiate(prefab, canvas.transform);
-        Ddialog.name = "newDisplayDialog";
-        DisplayDialog dialog = Ddialog.GetComponent<DisplayDialog>();
+        GameObject dialogObject = GameObject.Instantiate(prefab, canvas.transform);
+        dialogObject.name = "newDisplayDialog";
+        DisplayDialog dialog = dialogObject.GetComponent<DisplayDialog>();
         dialog.UniqueName = uniqueName;
         dialog.Initialize(message, NoCallBack, YesCallBack);
         dialog.Call();
