@@ -13,7 +13,7 @@ public class EnemyBG : EnemyBase
             if (isAlive)
                 MoveEnemy();
             else
-                rb.velocity = Vector2.right * 0.0f;
+                rb.velocity = Vector2.zero;
         }
 
     }

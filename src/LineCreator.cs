@@ -12,7 +12,7 @@ public class LineCreator : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Instantiate(line, mousePosition, Quaternion.Euler(0, 0, 0));
+            Instantiate(line, mousePosition, Quaternion.identity);
         }
     }
 }
