@@ -18,7 +18,7 @@ public class RevivePanel : CallablePanel
 
     public override void Call()
     {
-        QuestonUIText.text = ("Do you want to spend " + CalcCost() + " gems to retry from checkpoint?");
+        QuestonUIText.text = "Do you want to spend " + CalcCost() + " gems to retry from checkpoint?";
         GemCounter.Instance.SalvarValueNoRegistro();
         base.Call();
     }

@@ -41,7 +41,7 @@ public class ScorePanel : MonoBehaviour
         instance = this;
         gameObject.SetActive(false);
 
-        print(("TEMPO: " + Time.time));
+        print("TEMPO: " + Time.time);
     }
     public void CallPanel()
     {
@@ -110,10 +110,10 @@ public class ScorePanel : MonoBehaviour
         int totalChests = 2;
         int babyDogCollecteds = PuppyCounter.Instance.Value;
         int totalBabyDogs = 3;
-        _ChestCounter.text = (chestsCollected + "/" + totalChests);
-        _BabyDogCounter.text = (babyDogCollecteds + "/" + totalBabyDogs);
+        _ChestCounter.text = chestsCollected + "/" + totalChests;
+        _BabyDogCounter.text = babyDogCollecteds + "/" + totalBabyDogs;
         float chestsCompletion = (((float)chestsCollected / totalChests) + ((float)babyDogCollecteds / totalBabyDogs)) / 2;
-        print(("1 " + chestsCompletion));
+        print("1 " + chestsCompletion);
         if (chestsCompletion > .3f)
         {
             Star1.Pulse(2, .3f);
